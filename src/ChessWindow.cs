@@ -203,7 +203,7 @@ namespace ChessApplication
 			// exactly four characters long.
 			int length=1+executable.GetName().Name.Length+4;
 			ProgramDir = ProgramDir.Remove(ProgramDir.Length-length, length);
-			DataDir = ProgramDir + @"\Data";
+			DataDir = ProgramDir + @"/Data";
 
 			ShowProgress = false;
 
@@ -215,19 +215,19 @@ namespace ChessApplication
 			QueenValue = 9.0;
 			RookValue = 5.0;
 
-			BlackBishopImage = new Bitmap(ProgramDir+@"\Skins\Original\BlackBishop.bmp");
-			BlackKingImage = new Bitmap(ProgramDir+@"\Skins\Original\BlackKing.bmp");
-			BlackKnightImage = new Bitmap(ProgramDir+@"\Skins\Original\BlackKnight.bmp");
-			BlackPawnImage = new Bitmap(ProgramDir+@"\Skins\Original\BlackPawn.bmp");
-			BlackQueenImage = new Bitmap(ProgramDir+@"\Skins\Original\BlackQueen.bmp");
-			BlackRookImage = new Bitmap(ProgramDir+@"\Skins\Original\BlackRook.bmp");
+			BlackBishopImage = new Bitmap(ProgramDir+@"/Skins/Original/BlackBishop.bmp");
+			BlackKingImage = new Bitmap(ProgramDir+@"/Skins/Original/BlackKing.bmp");
+			BlackKnightImage = new Bitmap(ProgramDir+@"/Skins/Original/BlackKnight.bmp");
+			BlackPawnImage = new Bitmap(ProgramDir+@"/Skins/Original/BlackPawn.bmp");
+			BlackQueenImage = new Bitmap(ProgramDir+@"/Skins/Original/BlackQueen.bmp");
+			BlackRookImage = new Bitmap(ProgramDir+@"/Skins/Original/BlackRook.bmp");
 
-			WhiteBishopImage = new Bitmap(ProgramDir+@"\Skins\Original\WhiteBishop.bmp");
-			WhiteKingImage = new Bitmap(ProgramDir+@"\Skins\Original\WhiteKing.bmp");
-			WhiteKnightImage = new Bitmap(ProgramDir+@"\Skins\Original\WhiteKnight.bmp");
-			WhitePawnImage = new Bitmap(ProgramDir+@"\Skins\Original\WhitePawn.bmp");
-			WhiteQueenImage = new Bitmap(ProgramDir+@"\Skins\Original\WhiteQueen.bmp");
-			WhiteRookImage = new Bitmap(ProgramDir+@"\Skins\Original\WhiteRook.bmp");
+			WhiteBishopImage = new Bitmap(ProgramDir+@"/Skins/Original/WhiteBishop.bmp");
+			WhiteKingImage = new Bitmap(ProgramDir+@"/Skins/Original/WhiteKing.bmp");
+			WhiteKnightImage = new Bitmap(ProgramDir+@"/Skins/Original/WhiteKnight.bmp");
+			WhitePawnImage = new Bitmap(ProgramDir+@"/Skins/Original/WhitePawn.bmp");
+			WhiteQueenImage = new Bitmap(ProgramDir+@"/Skins/Original/WhiteQueen.bmp");
+			WhiteRookImage = new Bitmap(ProgramDir+@"/Skins/Original/WhiteRook.bmp");
 
 			Color TransparentColor = Color.Blue;
 			((Bitmap)BlackBishopImage).MakeTransparent(TransparentColor);
@@ -345,7 +345,7 @@ namespace ChessApplication
 			Error_saving_gameStr=rm.GetString("Error_saving_game");
 			Lost_connectionStr=rm.GetString("Lost_connection");
 
-			HelpFilePath = DataDir + @"\" + rm.GetString("HelpFileName");
+			HelpFilePath = DataDir + @"/" + rm.GetString("HelpFileName");
 			
 			StatusBarPanel1 = new StatusBarPanel();
 			StatusBarPanel1.AutoSize = StatusBarPanelAutoSize.Spring;
@@ -1532,7 +1532,7 @@ namespace ChessApplication
 				{
 					// A draw claim has no squares to highlight, so only a normal move is
 					// highlighted. highlightTimer clears the highlight later.
-					if (move.DrawState == ChessDrawState.NoRule)
+					if (move.DrawState == ChessDrawType.NoDraw)
 					{
                         chessGrid2.SetNoneHighlighted();
                         chessGrid2.SetHighlight(ChessPositionGridPoint(move.From), true);
@@ -2131,7 +2131,7 @@ namespace ChessApplication
 				// than 5 characters makes Substring throw, which ends in the error message below.
 				if (skinPath.Substring(0,5) == "Skins")
 				{
-					skinPath = ProgramDir + @"\" + skinPath;
+					skinPath = ProgramDir + @"/" + skinPath;
 				}
 				XmlTextReader xmlR = new XmlTextReader(skinPath);
                 XmlValidatingReader val = new XmlValidatingReader(xmlR);
@@ -2139,7 +2139,7 @@ namespace ChessApplication
 				XmlDocument xmldoc=new XmlDocument();
 				// The skin is validated against Skin.xsd while loading. An invalid file fails
 				// here, before any images are replaced.
-				val.Schemas.Add(null, DataDir+@"\Skin.xsd");
+				val.Schemas.Add(null, DataDir+@"/Skin.xsd");
 				xmldoc.Load(val);
 				XmlElement rootElement=xmldoc.DocumentElement;
 				XmlNode pathNode;
@@ -2149,51 +2149,51 @@ namespace ChessApplication
 				string skinDir=di.FullName;
 				pathNode = rootElement.SelectSingleNode(@"/Skin/PieceSet/BlackBishopImage");
 				Color transparentColor;
-				string imagePath = skinDir+@"\"+pathNode.FirstChild.Value;
+				string imagePath = skinDir+@"/"+pathNode.FirstChild.Value;
 				BlackBishopImage = Image.FromFile(imagePath);
 				
 				pathNode = rootElement.SelectSingleNode(@"/Skin/PieceSet/BlackKingImage") as XmlElement;
-				imagePath = skinDir+@"\"+pathNode.FirstChild.Value;
+				imagePath = skinDir+@"/"+pathNode.FirstChild.Value;
 				BlackKingImage = Image.FromFile(imagePath);
 
 				pathNode = rootElement.SelectSingleNode(@"/Skin/PieceSet/BlackKnightImage") as XmlElement;
-				imagePath = skinDir+@"\"+pathNode.FirstChild.Value;
+				imagePath = skinDir+@"/"+pathNode.FirstChild.Value;
 				BlackKnightImage = Image.FromFile(imagePath);
 
 				pathNode = rootElement.SelectSingleNode(@"/Skin/PieceSet/BlackPawnImage") as XmlElement;
-				imagePath = skinDir+@"\"+pathNode.FirstChild.Value;
+				imagePath = skinDir+@"/"+pathNode.FirstChild.Value;
 				BlackPawnImage = Image.FromFile(imagePath);
 			
 				pathNode = rootElement.SelectSingleNode(@"/Skin/PieceSet/BlackQueenImage") as XmlElement;
-				imagePath = skinDir+@"\"+pathNode.FirstChild.Value;
+				imagePath = skinDir+@"/"+pathNode.FirstChild.Value;
 				BlackQueenImage = Image.FromFile(imagePath);
 
 				pathNode = rootElement.SelectSingleNode(@"/Skin/PieceSet/BlackRookImage") as XmlElement;
-				imagePath = skinDir+@"\"+pathNode.FirstChild.Value;
+				imagePath = skinDir+@"/"+pathNode.FirstChild.Value;
 				BlackRookImage = Image.FromFile(imagePath);
 
 				pathNode = rootElement.SelectSingleNode(@"/Skin/PieceSet/WhiteBishopImage") as XmlElement;
-				imagePath = skinDir+@"\"+pathNode.FirstChild.Value;
+				imagePath = skinDir+@"/"+pathNode.FirstChild.Value;
 				WhiteBishopImage = Image.FromFile(imagePath);
 
 				pathNode = rootElement.SelectSingleNode(@"/Skin/PieceSet/WhiteKingImage") as XmlElement;
-				imagePath = skinDir+@"\"+pathNode.FirstChild.Value;
+				imagePath = skinDir+@"/"+pathNode.FirstChild.Value;
 				WhiteKingImage = Image.FromFile(imagePath);
 
 				pathNode = rootElement.SelectSingleNode(@"/Skin/PieceSet/WhiteKnightImage") as XmlElement;
-				imagePath = skinDir+@"\"+pathNode.FirstChild.Value;
+				imagePath = skinDir+@"/"+pathNode.FirstChild.Value;
 				WhiteKnightImage = Image.FromFile(imagePath);
 
 				pathNode = rootElement.SelectSingleNode(@"/Skin/PieceSet/WhitePawnImage") as XmlElement;
-				imagePath = skinDir+@"\"+pathNode.FirstChild.Value;
+				imagePath = skinDir+@"/"+pathNode.FirstChild.Value;
 				WhitePawnImage = Image.FromFile(imagePath);
 
 				pathNode = rootElement.SelectSingleNode(@"/Skin/PieceSet/WhiteQueenImage") as XmlElement;
-				imagePath = skinDir+@"\"+pathNode.FirstChild.Value;
+				imagePath = skinDir+@"/"+pathNode.FirstChild.Value;
 				WhiteQueenImage = Image.FromFile(imagePath);
 
 				pathNode = rootElement.SelectSingleNode(@"/Skin/PieceSet/WhiteRookImage") as XmlElement;
-				imagePath = skinDir+@"\"+pathNode.FirstChild.Value;
+				imagePath = skinDir+@"/"+pathNode.FirstChild.Value;
 				WhiteRookImage = Image.FromFile(imagePath);
 
 				pathNode = rootElement.SelectSingleNode(@"/Skin/PieceSet/TransparentColor");
@@ -2318,12 +2318,12 @@ namespace ChessApplication
 		{
 			try
 			{
-				XmlTextReader xmlR = new XmlTextReader(DataDir+@"\Config.xml");
+				XmlTextReader xmlR = new XmlTextReader(DataDir+@"/Config.xml");
                 XmlValidatingReader val = new XmlValidatingReader(xmlR);
 
                 // Config.xml must match Config.xsd. Any failure leaves the hard-coded defaults
                 // from the constructor in place, and the skin is not loaded.
-                val.Schemas.Add(null, DataDir+@"\Config.xsd");
+                val.Schemas.Add(null, DataDir+@"/Config.xsd");
 				ConfigXmlDoc=new XmlDocument();
 				ConfigXmlDoc.Load(val);
 				XmlNode node;
@@ -2344,7 +2344,7 @@ namespace ChessApplication
 				node = rootElement.SelectSingleNode(@"/Configuration/ValueOfRook");
 				RookValue = XmlConvert.ToDouble(node.FirstChild.Value);
 
-				node = rootElement.SelectSingleNode(@"/Configuration/ValueOfRook");
+				node = rootElement.SelectSingleNode(@"/Configuration/MoveHighlightSeconds");
 				highlightTimer.Interval = 1000*XmlConvert.ToInt32(node.FirstChild.Value);
 			
 				node = rootElement.SelectSingleNode(@"/Configuration/Skin");
@@ -2388,7 +2388,7 @@ namespace ChessApplication
 			}
 			catch(Exception ex)
 			{
-				MessageBox.Show(this, Error_loading_configuration_fileStr+" \""+DataDir+@"\Config.xml"""+Environment.NewLine+ex.Message);
+				MessageBox.Show(this, Error_loading_configuration_fileStr+" \""+DataDir+@"/Config.xml"""+Environment.NewLine+ex.Message);
 			}
 		}
 
@@ -2414,7 +2414,7 @@ namespace ChessApplication
 				node = rootElement.SelectSingleNode(@"/Configuration/ValueOfRook");
 				node.FirstChild.Value = XmlConvert.ToString(RookValue);
 
-				node = rootElement.SelectSingleNode(@"/Configuration/ValueOfRook");
+				node = rootElement.SelectSingleNode(@"/Configuration/MoveHighlightSeconds");
 				node.FirstChild.Value = XmlConvert.ToString(highlightTimer.Interval / 1000);
 			
 				node = rootElement.SelectSingleNode(@"/Configuration/Skin");
@@ -2455,11 +2455,11 @@ namespace ChessApplication
 					node.FirstChild.Value = LanguageCode;
 				}
 
-				ConfigXmlDoc.Save(DataDir+@"\Config.xml");
+				ConfigXmlDoc.Save(DataDir+@"/Config.xml");
 			}
 			catch(Exception e)
 			{
-				MessageBox.Show(this, Error_saving_configuration_fileStr+" \""+DataDir+@"\Config.xml"""+Environment.NewLine+e.Message);
+				MessageBox.Show(this, Error_saving_configuration_fileStr+" \""+DataDir+@"/Config.xml"""+Environment.NewLine+e.Message);
 			}
 		}
 
@@ -2953,7 +2953,7 @@ namespace ChessApplication
 			ChangedSinceSaved = false;
 			// This is a temporary save file named after the game and move count. For example, game
 			// "g1" after move 7 gives "g1_007.cgs".
-			string tempFile = ProgramDir+@"\"+GameName+"_"+this.chessboard.NumberOfMovePlayed.ToString("000")+".cgs";
+			string tempFile = ProgramDir+@"/"+GameName+"_"+this.chessboard.NumberOfMovePlayed.ToString("000")+".cgs";
 			SaveGame(tempFile);
 			MailMessage Email = new MailMessage();
 			Email.From = MyEmail;
@@ -3025,12 +3025,12 @@ namespace ChessApplication
 
 		private void HelpContentsMI_Click(object sender, System.EventArgs e)
 		{
-			Help.ShowHelp(this, DataDir + @"\EmilChess_sv.chm", HelpNavigator.TableOfContents);
+			Help.ShowHelp(this, DataDir + @"/EmilChess_sv.chm", HelpNavigator.TableOfContents);
 		}
 
 		private void HelpIndexMI_Click(object sender, System.EventArgs e)
 		{
-			Help.ShowHelp(this, DataDir + @"\EmilChess_sv.chm", HelpNavigator.Index);		
+			Help.ShowHelp(this, DataDir + @"/EmilChess_sv.chm", HelpNavigator.Index);		
         }
 
 	}
