@@ -161,7 +161,7 @@ namespace ChessApplication {
 			try {
 				RemoteService.HasMsg4Client();
 				this.DialogResult = DialogResult.OK;
-			} catch (System.Net.Sockets.SocketException ex) {
+			} catch (Exception ex) {
 				System.Windows.Forms.MessageBox.Show(this, ex.Message, Connection_failed_becauseStr);
 			}
 		}
