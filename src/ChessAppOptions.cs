@@ -444,7 +444,7 @@ namespace ChessApplication
 			this.AcceptButton = this.OKBtn;
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.CancelButton = this.CancelBtn;
-			this.ClientSize = new System.Drawing.Size(384, 312);
+			this.ClientSize = new System.Drawing.Size(384, 336);
 			this.ControlBox = false;
 			this.Controls.AddRange(new System.Windows.Forms.Control[] {
 																		  this.HelpBtn,

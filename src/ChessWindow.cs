@@ -2325,6 +2325,8 @@ namespace ChessApplication
                 // from the constructor in place, and the skin is not loaded.
                 val.Schemas.Add(null, DataDir+@"/Config.xsd");
 				ConfigXmlDoc=new XmlDocument();
+				// Kept as read, so an empty element is saved empty again rather than as an indented line.
+				ConfigXmlDoc.PreserveWhitespace = true;
 				ConfigXmlDoc.Load(val);
 				XmlNode node;
 				XmlElement rootElement=ConfigXmlDoc.DocumentElement;

@@ -1,0 +1,44 @@
+using System.IO;
+using System.Timers;
+using ChessApplication;
+using Xunit;
+
+namespace ZalleTra.Tests
+{
+	public class OptionsTests
+	{
+		[Fact]
+		public void SavedOptionsKeepTheRookValueAndTheHighlightSecondsApart()
+		{
+			string config = "Data/Config.xml";
+			string before = File.ReadAllText(config);
+			try
+			{
+				ChessWindow window = new ChessWindow();
+				Ui.WhenShown<ChessAppOptions>(delegate(ChessAppOptions options)
+				{
+					Assert.Equal(5.0, options.RookValue);
+					Assert.Equal(3, options.MoveHightlightSec);
+					options.RookValue = 6;
+					options.MoveHightlightSec = 2;
+					Ui.Press(options, "OKBtn");
+				});
+				Ui.Click(window, "FileOptionsMI_Click");
+				Assert.Contains("<ValueOfRook>6</ValueOfRook>", File.ReadAllText(config));
+
+				ChessWindow restarted = new ChessWindow();
+				Assert.Equal(6.0, Ui.Get<double>(restarted, "RookValue"));
+				Assert.Equal(2000.0, Ui.Get<Timer>(restarted, "highlightTimer").Interval);
+
+				Ui.WhenShown<ChessAppOptions>(delegate(ChessAppOptions options) { Ui.Press(options, "CancelBtn"); });
+				string saved = File.ReadAllText(config);
+				Ui.Click(restarted, "FileOptionsMI_Click");
+				Assert.Equal(saved, File.ReadAllText(config));
+			}
+			finally
+			{
+				File.WriteAllText(config, before);
+			}
+		}
+	}
+}
