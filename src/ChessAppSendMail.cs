@@ -200,7 +200,7 @@ namespace ChessApplication
 			// ChessAppSendMail
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
-			this.ClientSize = new System.Drawing.Size(306, 256);
+			this.ClientSize = new System.Drawing.Size(306, 280);
 			this.ControlBox = false;
 			this.Controls.AddRange(new System.Windows.Forms.Control[] {
 																		  this.HelpBtn,

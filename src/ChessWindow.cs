@@ -1308,9 +1308,9 @@ namespace ChessApplication
 						PlayerType = WhitePlayer; 
 					}
 
-					// An e-mail turn does not record history here. The e-mail branch below records
-					// it only when the send succeeds, so history never holds a move the opponent
-					// did not receive.
+					// An e-mail turn records its history in the e-mail branch below: before the
+					// send, so the mailed game holds the move, and taken back if the send fails,
+					// so history never holds a move the opponent did not receive.
 					if (PlayerType != ChessPlayerType.HumanEmail)
 					{
 						historyListBox.Items.Add(chessboard.NumberOfMovePlayed.ToString("000")+": "+move.From+" -> "+move.To);
@@ -1328,6 +1328,8 @@ namespace ChessApplication
 							this.CallMoveGeneration(false);
 							break;
 						case ChessPlayerType.HumanEmail:
+							historyBoard.Push(newChessboard);
+							historyMove.Push(move);
 							if (chessboard.ColorToMove == ChessPieceColor.Black)
 							{
 								//mail the game to black
@@ -1338,15 +1340,16 @@ namespace ChessApplication
 									{
 										historyListBox.TopIndex = historyListBox.Items.Count-1;
 									}
-									historyBoard.Push(newChessboard);
-									historyMove.Push(move);
 									enableControls();
 								}
 								else
 								{
-									// Sending failed, so the board reverts to its state before the
-									// move and the player can try again.
+									// Sending failed, so the board and history revert to their state
+									// before the move and the player can try again.
+									historyBoard.Pop();
+									historyMove.Pop();
 									chessboard = newChessboard;
+									engine.ForBoard = chessboard;
 								}
 							}
 							else
@@ -1359,13 +1362,14 @@ namespace ChessApplication
 									{
 										historyListBox.TopIndex = historyListBox.Items.Count-1;
 									}
-									historyBoard.Push(newChessboard);
-									historyMove.Push(move);
 									enableControls();
 								}
 								else
 								{
+									historyBoard.Pop();
+									historyMove.Pop();
 									chessboard = newChessboard;
+									engine.ForBoard = chessboard;
 								}
 							}
 							break;
@@ -2950,13 +2954,13 @@ namespace ChessApplication
 		bool SendGameByEmail(string GameName, string MyEmail, string OppEmail, string SMTPServer)
 		{
 			bool result = true;
-			// Cleared first, and set again only on a successful send. After a failure, closing
-			// still asks for confirmation.
-			ChangedSinceSaved = false;
 			// This is a temporary save file named after the game and move count. For example, game
 			// "g1" after move 7 gives "g1_007.cgs".
 			string tempFile = ProgramDir+@"/"+GameName+"_"+this.chessboard.NumberOfMovePlayed.ToString("000")+".cgs";
 			SaveGame(tempFile);
+			// Cleared after the temporary save, and set again only on a successful send. After a
+			// failure, closing still asks for confirmation.
+			ChangedSinceSaved = false;
 			MailMessage Email = new MailMessage();
 			Email.From = MyEmail;
 			Email.To = OppEmail;

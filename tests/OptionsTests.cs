@@ -17,8 +17,8 @@ namespace ZalleTra.Tests
 				ChessWindow window = new ChessWindow();
 				Ui.WhenShown<ChessAppOptions>(delegate(ChessAppOptions options)
 				{
-					Assert.Equal(5.0, options.RookValue);
-					Assert.Equal(3, options.MoveHightlightSec);
+					Assert.Equal(Ui.Get<double>(window, "RookValue"), options.RookValue);
+					Assert.Equal(Ui.Get<Timer>(window, "highlightTimer").Interval, options.MoveHightlightSec * 1000.0);
 					options.RookValue = 6;
 					options.MoveHightlightSec = 2;
 					Ui.Press(options, "OKBtn");
