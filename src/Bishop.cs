@@ -191,10 +191,8 @@ namespace ChessApplication
 				}
 				else
 				{
-					// This ray does not pass the Forward/Backward type computed above, so its
-					// quiet moves use the constructor's default type.
 					q.Enqueue(new ChessMove(position, 
-						newPos));
+						newPos, cmt));
 				}
 			}
         }

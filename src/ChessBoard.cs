@@ -152,7 +152,7 @@ namespace ChessApplication {
 			SetPiece(pos, this.BlackKingRef);
 			for (int i = 1; i <= 8; i++) {
 				pos = new ChessPosition(i, 7);
-				SetPiece(pos, new Pawn(ChessPiece.BlackColor, this, pos, 1.0, 0.25));
+				SetPiece(pos, new Pawn(ChessPiece.BlackColor, this, pos, PawnValue, 0.25));
 			}
 			/////////// White
 			pos = new ChessPosition(1, 1);
@@ -174,7 +174,7 @@ namespace ChessApplication {
 			SetPiece(pos, this.WhiteKingRef);
 			for (int i = 1; i <= 8; i++) {
 				pos = new ChessPosition(i, 2);
-				SetPiece(pos, new Pawn(ChessPiece.WhiteColor, this, pos, 1.0, 0.25));
+				SetPiece(pos, new Pawn(ChessPiece.WhiteColor, this, pos, PawnValue, 0.25));
 			}
 
 		}
@@ -276,7 +276,7 @@ namespace ChessApplication {
 		}
 
 		public ChessPiece GetPiece(int column, int row) {
-			return GetPiece(new ChessPosition(row, column));
+			return GetPiece(new ChessPosition(column, row));
 		}
 
 		public void SetPiece(ChessPosition p, ChessPiece piece) {
@@ -722,14 +722,14 @@ namespace ChessApplication {
 
 		#region 50-Move Rule
 		/// <summary>
-		/// nrMovePlayed counts each move of either side, so the limit is 50 single moves. Example:
-		/// at move 120 with the last pawn move at 65 and last capture at 70, the gaps are 55 and
-		/// 50, so it returns true.
+		/// nrMovePlayed counts each move of either side, so 50 moves of each side are 100 counted
+		/// moves. Example: at move 180 with the last pawn move at 65 and last capture at 80, the
+		/// gaps are 115 and 100, so it returns true.
 		/// </summary>
 		public bool Draw50MovesRule() {
-			if (this.nrMovePlayed >= 50) {
-				if (this.nrMovePlayed - this.lastPawnMoveNr >= 50
-					&& this.nrMovePlayed - this.lastCaptureMoveNr >= 50) {
+			if (this.nrMovePlayed >= 100) {
+				if (this.nrMovePlayed - this.lastPawnMoveNr >= 100
+					&& this.nrMovePlayed - this.lastCaptureMoveNr >= 100) {
 						return true;
 				}
 			} else

@@ -180,15 +180,14 @@ namespace ChessApplication
                         retValue = (searchDepth - level + 1) * this.forBoard.BlackKing.GetRelativeValue();
                     }
 
-                    // The side to move is the one mated, yet the state set names that same color
-                    // as the winner.
+                    // The side to move is the one mated, so the other color has won.
                     if (board.ColorToMove == ChessPieceColor.White)
                     {
-                        board.GameState = ChessGameState.WhiteWon;
+                        board.GameState = ChessGameState.BlackWon;
                     }
                     else
                     {
-                        board.GameState = ChessGameState.BlackWon;
+                        board.GameState = ChessGameState.WhiteWon;
                     }
                 }
                 else
@@ -292,9 +291,9 @@ namespace ChessApplication
 
             for (int i = 1; i < values.Length; i++)
             {
-                // The test keeps the larger value, so the index returned is of the maximum, and
+                // The test keeps the smaller value, so the index returned is of the minimum, and
                 // the earliest one wins a tie.
-                if (min < values[i])
+                if (values[i] < min)
                 {
                     min = values[i];
                     minIndex = i;

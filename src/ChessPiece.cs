@@ -286,8 +286,7 @@ namespace ChessApplication
         {
             if (!this.board.IsSqareOccupied(otherPosition))
             {
-                // The argument order passes the message as the parameter name.
-                throw new ArgumentException("otherPosition", "The position doesn't contain a piece, can't determine color/side of the piece");
+                throw new ArgumentException("The position doesn't contain a piece, can't determine color/side of the piece", "otherPosition");
             }
             
             ChessPiece otherChessPiece = this.board.GetPiece(otherPosition);

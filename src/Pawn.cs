@@ -136,7 +136,7 @@ namespace ChessApplication
                 // White can capture en passant only from row 5.
                 if (position.Row == 5 && ChessBoard.IsInsideBoard(newPosition) && !board.IsSqareOccupied(newPosition) &&
                     board.IsSqareOccupied(temp) && board.GetPiece(temp) is Pawn &&
-                    board.GetPiece(temp).WhenLastMove == board.NumberOfMovePlayed - 2 &&
+                    board.GetPiece(temp).WhenLastMove == board.NumberOfMovePlayed &&
                     HasOppositeColor(temp))
                     q.Enqueue(new ChessMove(position, newPosition, ChessMoveType.Capture));
 
@@ -144,7 +144,7 @@ namespace ChessApplication
                 temp = position.WithAddition(-1, 0);
                 if (position.Row == 5 && ChessBoard.IsInsideBoard(newPosition) && !board.IsSqareOccupied(newPosition) &&
                     board.IsSqareOccupied(temp) && board.GetPiece(temp) is Pawn &&
-                    board.GetPiece(temp).WhenLastMove == board.NumberOfMovePlayed - 2 &&
+                    board.GetPiece(temp).WhenLastMove == board.NumberOfMovePlayed &&
                     HasOppositeColor(temp))
                     q.Enqueue(new ChessMove(position, newPosition, ChessMoveType.Capture));
             }
@@ -172,7 +172,7 @@ namespace ChessApplication
                 // Black can capture en passant only from row 4, the mirror of White's row 5.
                 if (position.Row == 4 && ChessBoard.IsInsideBoard(newPosition) && !board.IsSqareOccupied(newPosition) &&
                     board.IsSqareOccupied(temp) && board.GetPiece(temp) is Pawn &&
-                    board.GetPiece(temp).WhenLastMove == board.NumberOfMovePlayed - 2 &&
+                    board.GetPiece(temp).WhenLastMove == board.NumberOfMovePlayed &&
                     HasOppositeColor(temp))
                     q.Enqueue(new ChessMove(position, newPosition, ChessMoveType.Capture));
 
@@ -180,7 +180,7 @@ namespace ChessApplication
                 temp = position.WithAddition(-1, 0);
                 if (position.Row == 4 && ChessBoard.IsInsideBoard(newPosition) && !board.IsSqareOccupied(newPosition) &&
                     board.IsSqareOccupied(temp) && board.GetPiece(temp) is Pawn &&
-                    board.GetPiece(temp).WhenLastMove == board.NumberOfMovePlayed - 2 &&
+                    board.GetPiece(temp).WhenLastMove == board.NumberOfMovePlayed &&
                     HasOppositeColor(temp))
                     q.Enqueue(new ChessMove(position, newPosition, ChessMoveType.Capture));
             }

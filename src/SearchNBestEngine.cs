@@ -149,15 +149,16 @@ namespace ChessApplication
                 Random Rand = new Random();
                 int j;
                 int k;
-                // A partial Fisher–Yates shuffle over the first j items. It swaps items in the
-                // input arrays, so boards and values are reordered in place.
+                // A partial Fisher–Yates shuffle over all nrEqual tied items: each pick comes from
+                // a pool one smaller than the last, whose last item fills the hole. It reorders
+                // boards and values in place.
                 for (j = nrNodeToExpand; j > 0; j--)
                 {
-                    k = Rand.Next(j);
+                    k = Rand.Next(nrEqual - nrNodeToExpand + j);
                     selBoards[j - 1] = boards[k];
-                    boards[k] = boards[j - 1];
+                    boards[k] = boards[nrEqual - nrNodeToExpand + j - 1];
                     selValues[j - 1] = values[k];
-                    values[k] = values[j - 1];
+                    values[k] = values[nrEqual - nrNodeToExpand + j - 1];
                 }
             }
         }
@@ -196,10 +197,14 @@ namespace ChessApplication
             // with no further recursion.
             if (level < searchDepth - 1)
             {
+                // This board stays on the history stack while its successors are searched, so
+                // repetition checks below it see the path, as in the other engines.
+                boardHistoryStack.Push(board);
                 for (int i = 0; i < selBoards.Length; i++)
                 {
                     selValues[i] = GenerateMoveValue(selBoards[i], level + 1);
                 }
+                boardHistoryStack.Pop();
             }
 
             Array.Sort(selValues);
