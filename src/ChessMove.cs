@@ -125,9 +125,11 @@ namespace ChessApplication {
 
 		public void SaveToXml(XmlWriter writer) {
 			writer.WriteStartElement(this.GetType().Name);
-			this.from.SaveToXml(writer);
-			this.to.SaveToXml(writer);
-			writer.WriteEndElement();
+			if (this.from != null) { // A draw claim has no squares and is saved as an element without them.
+				this.from.SaveToXml(writer);
+				this.to.SaveToXml(writer);
+			}
+			writer.WriteFullEndElement();
 		}
 
 		public int CompareTo(Object o) {

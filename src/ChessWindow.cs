@@ -1525,6 +1525,9 @@ namespace ChessApplication
 				pollTimer.Stop();
 				ShowProgress=false;
 				ChessMove move = engine.EndDecideBestMove(GenerateMoveAsyncResult);
+				// The UI is enabled before Moving, so a search that Moving starts for the next
+				// computer move keeps the board disabled.
+				enableUI();
 				if (hintGeneration)
 				{
                     chessGrid2.SetNoneHighlighted();
@@ -1546,9 +1549,6 @@ namespace ChessApplication
 					}
 					Moving(move);
 				}
-				// The UI is re-enabled after Moving. If Moving started another engine search, that
-				// search runs while the board is enabled again.
-				enableUI();
 			}
 			else
 			{
@@ -1706,9 +1706,9 @@ namespace ChessApplication
 
 			ArrayList boardHistoryAry = new ArrayList(historyBoard);
 			boardHistoryAry.Reverse();
-			// At most 8 boards are written, taken from the oldest end after the reverse. With 20
-			// history boards, only the first 8 positions are saved.
-			for (int i=0, nr=Math.Min(8, boardHistoryAry.Count) ; i<nr ; i++)
+			// At most 8 boards are written, the newest ones, oldest of them first. With 20 history
+			// boards, the last 8 positions are saved.
+			for (int i=Math.Max(0, boardHistoryAry.Count-8), nr=boardHistoryAry.Count ; i<nr ; i++)
 			{
 				ChessBoard histChessBoard = (ChessBoard)boardHistoryAry[i];
 				histChessBoard.SaveToXml(xmlW);
@@ -1842,6 +1842,8 @@ namespace ChessApplication
 				}
 				else if (xmlR.IsStartElement("MoveHistory"))
 				{
+					// The loaded moves replace those of the game played before.
+					historyMove.Clear();
 					// An empty element such as <MoveHistory/> has no end tag, so reading only the
 					// start tag is enough.
 					if (xmlR.IsEmptyElement)
@@ -1852,8 +1854,6 @@ namespace ChessApplication
 					{
 						xmlR.ReadStartElement("MoveHistory");
 						int nrMove = 1;
-						// Moves are pushed onto the existing historyMove stack without clearing it
-						// first, so moves from before the load remain below them.
 						historyListBox.Items.Clear();
 						while (xmlR.IsStartElement("ChessMove"))
 						{
@@ -2592,8 +2592,8 @@ namespace ChessApplication
 		{
 			FileSaveGameMI.Enabled = true;
 			FileLoadGameMI.Enabled = true;
-			CommandBackward1MoveMI.Enabled = true;
-			CommandBaclward2MovesMI.Enabled = true;
+			CommandBackward1MoveMI.Enabled = false;
+			CommandBaclward2MovesMI.Enabled = false;
 			chessGrid2.Enabled = true;
 			if (BlackPlayer==ChessPlayerType.HumanIPNetworkClient || BlackPlayer==ChessPlayerType.HumanIPNetworkServer || WhitePlayer==ChessPlayerType.HumanIPNetworkClient || WhitePlayer==ChessPlayerType.HumanIPNetworkServer)
 			{
@@ -2667,6 +2667,7 @@ namespace ChessApplication
 		public void StartNewGame()
 		{
 			this.chessboard = new ChessBoard(BishopValue, KnightValue, PawnValue, QueenValue, RookValue);
+			engine.ForBoard = chessboard;
 			this.historyBoard.Clear();
 			this.historyMove.Clear();
 			DisplayChessBoard();
