@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using System.Xml;
 using ChessApplication;
@@ -35,11 +34,6 @@ namespace ZalleTra.Tests
 				}
 			}
 			return err;
-		}
-
-		static object CallProtected(object target, Type type, string method, object[] args)
-		{
-			return type.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
 		}
 
 		[Fact]
@@ -106,10 +100,10 @@ namespace ZalleTra.Tests
 			ChessEngine engine = new SimpleEngine(board, new Stack(), 2);
 			board.GameState = ChessGameState.Ordinary;
 			object[] args = { new ChessMove[0], board, 1, 0.0 };
-			Assert.True((bool)CallProtected(engine, typeof(ChessEngine), "TerminalCondition", args));
+			Assert.True((bool)Ui.Call(engine, "TerminalCondition", args));
 			Assert.Equal(ChessGameState.BlackWon, board.GameState);
 
-			Assert.Equal(0, CallProtected(engine, typeof(ChessEngine), "MinIndex", new object[] { new double[] { 1, 5, 3 } }));
+			Assert.Equal(0, Ui.Call(engine, "MinIndex", new object[] { new double[] { 1, 5, 3 } }));
 		}
 
 		[Fact]
@@ -126,7 +120,7 @@ namespace ZalleTra.Tests
 			{
 				ChessBoard[] shuffled = (ChessBoard[])boards.Clone();
 				object[] args = { shuffled, new double[10], null, null };
-				CallProtected(engine, typeof(SearchNBestEngine), "SelectBest", args);
+				Ui.Call(engine, "SelectBest", args);
 				foreach (ChessBoard chosen in (ChessBoard[])args[2])
 				{
 					beyondFirstThree |= Array.FindIndex(boards, b => ReferenceEquals(b, chosen)) >= 3;
