@@ -33,6 +33,7 @@ namespace ChessApplication {
 		private System.ComponentModel.IContainer components;
 
 		string HelpFilePath = null;
+		static bool ServiceRegistered = false;
 		public ChessAppNewGameAsServer(System.Resources.ResourceManager rm, ChessWindow cw, bool ContinuationOfGame, string HelpFilePath) {
 			InitializeComponent();
 			this.ContinuationOfGame = ContinuationOfGame;
@@ -140,6 +141,7 @@ namespace ChessApplication {
 			this.CancelBtn.Name = "CancelBtn";
 			this.CancelBtn.TabIndex = 6;
 			this.CancelBtn.Text = "Cancel";
+			this.CancelBtn.Click += new System.EventHandler(this.CancelBtn_Click);
 			// 
 			// StartListenBtn
 			// 
@@ -256,8 +258,16 @@ namespace ChessApplication {
 		}
 
 		private void StartListenBtn_Click(object sender, System.EventArgs e) {
-
-			channel = new TcpServerChannel(Port);
+			// Already listening: a second channel on the same port would fail.
+			if (channel != null) {
+				return;
+			}
+			try {
+				channel = new TcpServerChannel(Port);
+			} catch (FormatException ex) {
+				System.Windows.Forms.MessageBox.Show(this, ex.Message, ListenPortLabel.Text);
+				return;
+			}
 			ChannelServices.RegisterChannel(channel);
 			if (!ContinuationOfGame) {
 				cw.MYColor = MyColor;
@@ -272,7 +282,11 @@ namespace ChessApplication {
 				cw.StartNewGame();
 			}
 			cw.ConfigureUI();
-			RemotingConfiguration.RegisterWellKnownServiceType(typeof(ZalleTraService), "ZalleTraService", WellKnownObjectMode.Singleton);
+			// The service is registered once; listening again after a cancel reuses it.
+			if (!ServiceRegistered) {
+				RemotingConfiguration.RegisterWellKnownServiceType(typeof(ZalleTraService), "ZalleTraService", WellKnownObjectMode.Singleton);
+				ServiceRegistered = true;
+			}
 			counter = 0;
 			this.progressBar1.Visible = true;
 			this.timer1.Start();
@@ -287,6 +301,14 @@ namespace ChessApplication {
 				counter++;
 				counter = counter % 100;
 				progressBar1.Value = counter;
+			}
+		}
+
+		private void CancelBtn_Click(object sender, System.EventArgs e) {
+			// Cancelling stops listening, so the port is free again.
+			if (channel != null) {
+				ChannelServices.UnregisterChannel(channel);
+				channel = null;
 			}
 		}
 

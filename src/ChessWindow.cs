@@ -267,12 +267,15 @@ namespace ChessApplication
 
 
 			
+			// The errors that loading the config and the skin can show need their texts first.
+			rm = new ResourceManager("ChessApplication.Strings", this.GetType().Assembly);
+			Error_loading_skinStr=rm.GetString("Error_loading_skin");
+			Error_loading_configuration_fileStr=rm.GetString("Error_loading_configuration_file");
 			LoadConfig();
 			if (LanguageCode != null && LanguageCode != "")
 			{
 				Thread.CurrentThread.CurrentUICulture = new CultureInfo(LanguageCode);
 			}
-			rm = new ResourceManager("ChessApplication.Strings", this.GetType().Assembly);
 			this.Text = rm.GetString("ChessWindow");
             FileMI.Text = rm.GetString("FileMI");
             FileNewGameMI.Text = rm.GetString("FileNewGameMI");
@@ -1737,13 +1740,22 @@ namespace ChessApplication
 
 		void LoadGame(string fileName)
 		{
+			XmlTextReader xmlR = null;
 			try
 			{
-				this.LoadGame(new XmlTextReader(fileName), true);
+				xmlR = new XmlTextReader(fileName);
+				this.LoadGame(xmlR, true);
 			}
 			catch (Exception ex)
 			{
 				MessageBox.Show(this, Error_loading_gameStr+" \""+fileName+"\""+Environment.NewLine+ex.Message);
+			}
+			finally
+			{
+				if (xmlR != null)
+				{
+					xmlR.Close();
+				}
 			}
 		}
 
@@ -2129,6 +2141,7 @@ namespace ChessApplication
 
 		void LoadSkin(string skinPath)
 		{
+			XmlTextReader xmlR = null;
 			try
 			{
 				// A path starting with "Skins" is relative to the program folder. A path shorter
@@ -2137,7 +2150,7 @@ namespace ChessApplication
 				{
 					skinPath = ProgramDir + @"/" + skinPath;
 				}
-				XmlTextReader xmlR = new XmlTextReader(skinPath);
+				xmlR = new XmlTextReader(skinPath);
                 XmlValidatingReader val = new XmlValidatingReader(xmlR);
 
 				XmlDocument xmldoc=new XmlDocument();
@@ -2315,14 +2328,22 @@ namespace ChessApplication
 			{
 				MessageBox.Show(this, Error_loading_skinStr+" \""+skinPath+"\""+Environment.NewLine+e.Message);
 			}
+			finally
+			{
+				if (xmlR != null)
+				{
+					xmlR.Close();
+				}
+			}
 		}
 
 
 		void LoadConfig()
 		{
+			XmlTextReader xmlR = null;
 			try
 			{
-				XmlTextReader xmlR = new XmlTextReader(DataDir+@"/Config.xml");
+				xmlR = new XmlTextReader(DataDir+@"/Config.xml");
                 XmlValidatingReader val = new XmlValidatingReader(xmlR);
 
                 // Config.xml must match Config.xsd. Any failure leaves the hard-coded defaults
@@ -2395,6 +2416,13 @@ namespace ChessApplication
 			catch(Exception ex)
 			{
 				MessageBox.Show(this, Error_loading_configuration_fileStr+" \""+DataDir+@"/Config.xml"""+Environment.NewLine+ex.Message);
+			}
+			finally
+			{
+				if (xmlR != null)
+				{
+					xmlR.Close();
+				}
 			}
 		}
 
@@ -2552,6 +2580,9 @@ namespace ChessApplication
 				sbdevent.Graphics.FillRectangle(progressBrush, r);
 			}
 			sbdevent.Graphics.DrawString(statusBar1.Text, sbdevent.Font, fontBrush, sbdevent.Bounds);
+			fontBrush.Dispose();
+			backBrush.Dispose();
+			progressBrush.Dispose();
 		}
 
 		public void ConfigureUI()

@@ -594,9 +594,12 @@ namespace ChessApplication
                 if (this.components != null)
                 {
                     this.components.Dispose();
-                    this.LightBrush.Dispose();
-                    this.DarkBrush.Dispose();
                 }
+
+                this.LightBrush.Dispose();
+                this.DarkBrush.Dispose();
+                this.LabelBrush.Dispose();
+                this.LabelBackgroundBrush.Dispose();
             }
 
             base.Dispose(disposing);
@@ -638,6 +641,7 @@ namespace ChessApplication
             float SizeX, SizeY, PosX, PosY;
             float LabelX = 0;
             float LabelY = 0;
+            bool OwnGraphics = false;
 
             // Create the Graphics if none is specified
             if (g == null)
@@ -646,6 +650,7 @@ namespace ChessApplication
                 // event. SetImage uses this to update one square without repainting the whole
                 // control.
                 g = this.CreateGraphics();
+                OwnGraphics = true;
             }
 
             if (this.HasLabels)
@@ -714,6 +719,12 @@ namespace ChessApplication
             if (this.Images[x, y] != null)
             {
                 g.DrawImage(this.Images[x, y], PosX, PosY, SizeX, SizeY);
+            }
+
+            // A Graphics created here is released here.
+            if (OwnGraphics)
+            {
+                g.Dispose();
             }
         }
 
@@ -800,6 +811,7 @@ namespace ChessApplication
             // Exit if we must not draw the grid labels
             if (!this.HasLabels)
             {
+                sf.Dispose();
                 return;
             }
 
@@ -998,19 +1010,26 @@ namespace ChessApplication
 
             Point p = new Point();
 
-            // The cast truncates toward zero, so a point less than one square before the board
-            // origin also maps to index 0. Points past the last square are clamped to the last
-            // index.
+            // Points before the board origin are clamped to index 0, and points past the last
+            // square to the last index, so a release outside the control still names a square.
             p.Y = (int)((y - LabelY) / SizeY);
             if (p.Y >= this.NoImagesSize.Height)
             {
                 p.Y = this.NoImagesSize.Height - 1;
+            }
+            else if (p.Y < 0)
+            {
+                p.Y = 0;
             }
 
             p.X = (int)((x - LabelX) / SizeX);
             if (p.X >= this.NoImagesSize.Width)
             {
                 p.X = this.NoImagesSize.Width - 1;
+            }
+            else if (p.X < 0)
+            {
+                p.X = 0;
             }
 
             return p;

@@ -1,4 +1,6 @@
+using System.Drawing;
 using System.IO;
+using System.Windows.Forms;
 using System.Xml;
 using ChessApplication;
 using Xunit;
@@ -34,6 +36,17 @@ namespace ZalleTra.Tests
 			Assert.True(read == board);
 			Assert.Equal(ChessMoveErrorEnum.NoError, read.MovePiece(Sq("e7"), Sq("e5")));
 			Assert.False(read == board);
+		}
+
+		[Fact]
+		public void ADragReleasedBesideTheBoardEndsOnItsEdgeSquare()
+		{
+			ImageGrid grid = Ui.Get<ImageGrid>(new ChessWindow(), "chessGrid2");
+			Point to = new Point(-1, -1);
+			grid.Dragged += delegate(object sender, Point from, Point target) { to = target; };
+			Ui.Call(grid, "ImageGrid_MouseDown", grid, new MouseEventArgs(MouseButtons.Left, 1, grid.Width / 2, grid.Height / 2, 0));
+			Ui.Call(grid, "ChessGrid_MouseUp", grid, new MouseEventArgs(MouseButtons.Left, 1, -grid.Width, -grid.Height, 0));
+			Assert.Equal(new Point(0, 0), to);
 		}
 	}
 }

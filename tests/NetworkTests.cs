@@ -2,9 +2,11 @@ using System;
 using System.Collections;
 using System.Net;
 using System.Net.Sockets;
+using System.Resources;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
+using System.Windows.Forms;
 using ChessApplication;
 using Xunit;
 
@@ -12,13 +14,19 @@ namespace ZalleTra.Tests
 {
 	public class NetworkTests
 	{
-		[Fact]
-		public void ClientConnectsOverTcpAndMovesAndChatPassBothWays()
+		static int FreePort()
 		{
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
+			return port;
+		}
+
+		[Fact]
+		public void ClientConnectsOverTcpAndMovesAndChatPassBothWays()
+		{
+			int port = FreePort();
 
 			ChessWindow client = new ChessWindow();
 			ChessWindow server = new ChessWindow();
@@ -68,6 +76,35 @@ namespace ZalleTra.Tests
 			finally
 			{
 				ChannelServices.UnregisterChannel(channel);
+			}
+		}
+
+		[Fact]
+		public void TheServerDialogListensOnlyOnceAndOnlyOnAPortNumber()
+		{
+			ChessWindow window = new ChessWindow();
+			ChessAppNewGameAsServer dialog = new ChessAppNewGameAsServer(Ui.Get<ResourceManager>(window, "rm"), window, false, null);
+			((TextBox)dialog.Controls["PortTB"]).Text = "";
+			Ui.WhenShown<Form>(delegate(Form box) { box.Close(); });
+			Ui.Call(dialog, "StartListenBtn_Click", null, EventArgs.Empty);
+			Assert.Null(Ui.Get<TcpServerChannel>(dialog, "channel"));
+
+			// The dialog already listens, here on 127.0.0.1 only; a second press must not listen again.
+			int port = FreePort();
+			Hashtable props = new Hashtable();
+			props["port"] = port;
+			props["bindTo"] = "127.0.0.1";
+			TcpServerChannel listening = new TcpServerChannel(props, null);
+			try
+			{
+				Ui.Set(dialog, "channel", listening);
+				dialog.Port = port;
+				Ui.Call(dialog, "StartListenBtn_Click", null, EventArgs.Empty);
+				Assert.Same(listening, Ui.Get<TcpServerChannel>(dialog, "channel"));
+			}
+			finally
+			{
+				listening.StopListening(null);
 			}
 		}
 	}
