@@ -49,7 +49,7 @@ namespace ChessApplication
             // The parameter name and message are swapped in this constructor call.
             if (q == null)
             {
-                throw new ArgumentException("q", "The queue is not created");
+                throw new ArgumentException("The queue is not created", "q");
                 
             }
 

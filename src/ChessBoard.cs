@@ -709,7 +709,11 @@ namespace ChessApplication {
 		}
 
 		public override int GetHashCode() {
-			return this.nrMovePlayed;
+			// Built from what Equals compares, so equal boards hash alike at any move count.
+			int hash = (int)this.WhosTurn;
+			foreach (ChessPiece piece in this)
+				hash ^= piece.GetHashCode();
+			return hash;
 		}
 
 		#region 50Draw & Repetition Draw

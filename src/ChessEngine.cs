@@ -85,7 +85,7 @@ namespace ChessApplication
 
             // Loops until it reaches the end element named after the runtime type, so a subclass
             // reads the same element name that SaveToXml writes. Unknown children are skipped, and
-            // a missing end element never ends the loop.
+            // a missing end element ends the loop at the end of the input with an error.
             while (true)
             {
                 if (reader.IsStartElement("searchDepth"))
@@ -98,6 +98,10 @@ namespace ChessApplication
                 {
                     reader.ReadEndElement();
                     return;
+                }
+                else if (reader.EOF)
+                {
+                    throw new XmlException("No end element for " + this.GetType().Name);
                 }
                 else reader.Skip();
             }

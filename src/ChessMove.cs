@@ -31,8 +31,8 @@ namespace ChessApplication {
 			this.drawState = drawState;
 		}
 		/// <summary>
-		/// The first ChessPosition read is the origin and the second the target; move type and draw
-		/// state are not saved, so they come back as the enum default of zero.
+		/// The first ChessPosition read is the origin and the second the target; the draw state is
+		/// not saved, so it comes back as the enum default of zero.
 		/// </summary>
 		public ChessMove(XmlReader reader) {
 			bool first=false;
@@ -45,6 +45,9 @@ namespace ChessApplication {
 						this.from = new ChessPosition(reader);
 						first = true;
 					}
+				} else if (reader.IsStartElement("mtype")) {
+					this.mtype = (ChessMoveType)XmlConvert.ToInt32(reader.ReadString());
+					reader.ReadEndElement();
 				} else if (reader.NodeType == XmlNodeType.EndElement && reader.Name == this.GetType().Name) { //Also read End element
 					reader.ReadEndElement();
 					break;
@@ -97,6 +100,9 @@ namespace ChessApplication {
 		}
 
 		public override int GetHashCode() {
+			// A draw claim has no squares; all claims are equal, so they share one hash.
+			if (from == null)
+				return 0;
 			// Packs both squares into one int, each coordinate in its own byte; from (5,2) to
 			// (5,4) gives 0x02050405.
 			return from.Row << 24 | from.Column << 16 | to.Row << 8 | to.Column;
@@ -129,6 +135,7 @@ namespace ChessApplication {
 				this.from.SaveToXml(writer);
 				this.to.SaveToXml(writer);
 			}
+			writer.WriteElementString("mtype", XmlConvert.ToString((int)this.mtype));
 			writer.WriteFullEndElement();
 		}
 

@@ -51,7 +51,7 @@ namespace ChessApplication
             // A null queue is rejected at once rather than failing on the first Enqueue.
             if (q == null)
             {
-                throw new ArgumentException("q", "The queue is not created");
+                throw new ArgumentException("The queue is not created", "q");
             }
 
             ChessMoveType t;

@@ -79,8 +79,11 @@ namespace ChessApplication
             board.SetPiece(position, null);
             board.SetPiece(newPosition, curPiece);
 
+            // Only the en passant check reads a pawn's last move, and only a double step allows
+            // it, so a single step leaves the number of the last double step.
+            if (Math.Abs(newPosition.Row - position.Row) == 2)
+                lastMove = board.NumberOfMovePlayed;
             position = newPosition;
-            lastMove = board.NumberOfMovePlayed;
         }
 
         public override int GetAbsoluteMovability()
@@ -105,7 +108,7 @@ namespace ChessApplication
         {
             if (q == null)
             {
-                throw new System.ArgumentException("q", "The queue is not created");
+                throw new System.ArgumentException("The queue is not created", "q");
             }
 
             ChessPosition newPosition;

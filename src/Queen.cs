@@ -31,7 +31,7 @@ namespace ChessApplication
         {
             if (q == null)
             {
-                throw new ArgumentException("q", "The queue is not created");
+                throw new ArgumentException("The queue is not created", "q");
             }
 
             ChessPosition iPos;

@@ -31,7 +31,7 @@ namespace ChessApplication
         {
             if (q == null)
             {
-                throw new System.ArgumentException("q", "The queue is not created");
+                throw new System.ArgumentException("The queue is not created", "q");
             }
 
             ChessPosition iPos;

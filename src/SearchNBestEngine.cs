@@ -59,6 +59,10 @@ namespace ChessApplication
                     reader.ReadEndElement();
                     return;
                 }
+                else if (reader.EOF)
+                {
+                    throw new XmlException("No end element for " + this.GetType().Name);
+                }
                 else
                 {
                     reader.Skip();

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using ChessApplication;
 using Xunit;
 
@@ -47,6 +48,20 @@ namespace ZalleTra.Tests
 			Ui.Click(loaded, "CommandBaclward2MovesMI_Click");
 			Assert.Equal(19, Ui.Get<ChessBoard>(loaded, "chessboard").NumberOfMovePlayed);
 			Assert.Equal(19, Ui.Get<Stack>(loaded, "historyMove").Count);
+
+			// An engine element without an end tag fails the load instead of hanging it.
+			string noEngineEnd = game.Replace("<MoveHistory>", "<MoveEngine><AlphaBetaEngine /></MoveEngine><MoveHistory>");
+			ChessWindow reloaded = TwoHumans();
+			Exception failure = null;
+			Thread load = new Thread(delegate()
+			{
+				try { reloaded.LoadGameFromXMLString(noEngineEnd); }
+				catch (Exception ex) { failure = ex; }
+			});
+			load.IsBackground = true;
+			load.Start();
+			Assert.True(load.Join(10000));
+			Assert.IsType<XmlException>(failure.InnerException);
 		}
 
 		[Fact]

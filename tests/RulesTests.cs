@@ -49,6 +49,9 @@ namespace ZalleTra.Tests
 			board = new ChessBoard(3, 3, 1, 9, 5);
 			Assert.Equal(ChessMoveErrorEnum.NoError, Play(board, new Stack(), "a2a3", "d7d5", "a3a4", "d5d4", "e2e4", "d4e3"));
 			Assert.Null(board.GetPiece(Sq("e4")));
+
+			board = new ChessBoard(3, 3, 1, 9, 5);
+			Assert.Equal(ChessMoveErrorEnum.IllegalMove, Play(board, new Stack(), "e2e4", "d7d6", "e4e5", "d6d5", "e5d6"));
 		}
 
 		[Fact]
