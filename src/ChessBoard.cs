@@ -614,13 +614,13 @@ namespace ChessApplication {
 		}
 
 		public static bool IsInsideBoard(int column, int row) {
-			return (row >= 1 && row <= 8 && column >= 1 && column <= 8);
+			return (row >= 1 && row <= 8 && column >= ChessPosition.Column_A && column <= ChessPosition.Column_H);
 		}
 
 
 
 		public static bool IsInsideBoard(ChessPosition position) {
-			return (position.Row >= 1 && position.Row <= 8 && position.Column >= 1 && position.Column <= 8);
+			return (position.Row >= 1 && position.Row <= 8 && position.Column >= ChessPosition.Column_A && position.Column <= ChessPosition.Column_H);
 		}
 
 		public double GetQueenRelativeValue() { return 9.0; }

@@ -2886,7 +2886,7 @@ namespace ChessApplication
 				}
 				for (int y=0 ; y<8 ; y++)
 				{
-					chessGrid2.SetXLabel(y, ((char)((int)'h'-y)).ToString());
+					chessGrid2.SetXLabel(y, ((char)('h'-y)).ToString());
 				}
 			}
 			else
@@ -2903,7 +2903,7 @@ namespace ChessApplication
 				}
 				for (int y=0 ; y<8 ; y++)
 				{
-					chessGrid2.SetXLabel(y, ((char)((int)'a'+y)).ToString());
+					chessGrid2.SetXLabel(y, ((char)('a'+y)).ToString());
 				}
 			}
 			this.DisplayChessBoard();
