@@ -153,16 +153,18 @@ namespace ChessApplication
                 Random Rand = new Random();
                 int j;
                 int k;
+                int poolSize;
                 // A partial Fisher–Yates shuffle over all nrEqual tied items: each pick comes from
                 // a pool one smaller than the last, whose last item fills the hole. It reorders
                 // boards and values in place.
                 for (j = nrNodeToExpand; j > 0; j--)
                 {
-                    k = Rand.Next(nrEqual - nrNodeToExpand + j);
+                    poolSize = nrEqual - nrNodeToExpand + j;
+                    k = Rand.Next(poolSize);
                     selBoards[j - 1] = boards[k];
-                    boards[k] = boards[nrEqual - nrNodeToExpand + j - 1];
+                    boards[k] = boards[poolSize - 1];
                     selValues[j - 1] = values[k];
-                    values[k] = values[nrEqual - nrNodeToExpand + j - 1];
+                    values[k] = values[poolSize - 1];
                 }
             }
         }
